@@ -1,0 +1,13 @@
+namespace BraraFen.UIElements {
+
+    /// <summary>
+    /// PopupView
+    /// </summary>
+    public partial class PopupView : System.Windows.Controls.UserControl {
+
+        public PopupView() {
+            // Named children such as ucVidePreview stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}
