@@ -6,27 +6,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Windows;
-using VideoOS.Platform.Messaging;
-using VideoOS.Platform.UI;
 using VideoOS.Platform;
 using ConnectPro.Models;
 using System.Media;
-using System.Speech.Synthesis;
-using ConnectPro.View;
 using System.Windows.Media.Imaging;
-using Elements = ConnectPro.Enums.Elements;
 using Events = ConnectPro.Events;
 using ConnectPro.Tools;
 using BraraFen.UIElements;
 using BraraFen.Client;
 using VideoOS.Platform.Client;
-using VideoOS.Platform.Server;
-using VideoOS.Platform.ConfigurationItems;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.NetworkInformation;
 using System.Net.Security;
 using System.Drawing;
-using VideoOS.Platform.Data;
 using VideoOS.Platform.Admin;
 using System.Xml.Linq;
 
@@ -119,9 +111,10 @@ namespace BraraFen
                             Configuration = Context.Configuration.Where(x => x.MachineName == Environment.MachineName).FirstOrDefault()
                         };
                         // The password is stored encrypted in the database and decrypted only on
-                        // the in-memory copy. Saving this entity unchanged would write the plain
-                        // text back.
+                        // the in-memory copy. The plain text is made the original value too, so a
+                        // later SaveChanges on this context sees no change and leaves it encrypted.
                         core.Configuration.Password = ConnectPro.Tools.Cryptography.Decrypt(core.Configuration.Password);
+                        Context.Entry(core.Configuration).Property(x => x.Password).OriginalValue = core.Configuration.Password;
                         // The handler is raised before Start and before this class subscribes, so
                         // only listeners already attached to the new Core's events will receive
                         // it.
@@ -308,7 +301,7 @@ namespace BraraFen
 
                 callElements = await Core.CallHandler.GetAllCals();
 
-                foreach (var call in Core.Collection.ActiveCalls)
+                foreach (var call in Core.Collection.ActiveCalls.ToList())
                 {
                     if (!callElements.Any(x => x.FromDirno == call.dirno || x.ToDirnoCurrent == call.dirno))
                     {

@@ -1,5 +1,4 @@
 using ConnectPro.Interfaces;
-using ConnectPro.Models.JSONInterfaces;
 using System;
 using System.Windows.Data;
 

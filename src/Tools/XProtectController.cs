@@ -79,7 +79,7 @@ namespace BraraFen.Tools
         {
             List<Item> Cameras = new List<Item>();
 
-            if (oItem.HasChildren != VideoOS.Platform.HasChildren.Yes)
+            if (oItem.HasChildren != VideoOS.Platform.HasChildren.No)
             {
 
                 if ((oItem.FQID.Kind == Kind.Camera) && (oItem.FQID.FolderType == FolderType.No))

@@ -64,8 +64,7 @@ namespace BraraFen.UIElements
 
         /// <summary>
         /// Deletes every call for the group's number, then clears IsBussy and closes the parent
-        /// window. The clearing and closing sit inside the loop, so with no calls returned the
-        /// window stays open and the group stays busy.
+        /// window once, also when no call was left.
         /// </summary>
         private async void btnCloseGroupCallPopup_Click(object sender, RoutedEventArgs e)
         {
@@ -75,9 +74,10 @@ namespace BraraFen.UIElements
             foreach (var call in callElements)
             {
                 var deleted = await CoreHandler.Core.CallHandler.DeleteCall(call.CallId);
-                _group.IsBussy = false;
-                _parentWindow.Close();
             }
+
+            _group.IsBussy = false;
+            _parentWindow.Close();
 
 
 

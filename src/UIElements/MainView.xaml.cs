@@ -193,6 +193,7 @@ namespace BraraFen.UIElements
                 var selectedTab = (sender as TabControl).SelectedItem as TabItem;
                 if (selectedTab != null && selectedTab == this.DeviceListTab)
                 {
+                    this.ucDeviceList.LoadDevices();
                 }
             }
         }
