@@ -111,10 +111,12 @@ namespace BraraFen
                             Configuration = Context.Configuration.Where(x => x.MachineName == Environment.MachineName).FirstOrDefault()
                         };
                         // The password is stored encrypted in the database and decrypted only on
-                        // the in-memory copy. The plain text is made the original value too, so a
-                        // later SaveChanges on this context sees no change and leaves it encrypted.
+                        // the in-memory copy. The plain text is made the original value too and
+                        // marked unmodified, so a later SaveChanges on this context leaves the
+                        // stored value encrypted.
                         core.Configuration.Password = ConnectPro.Tools.Cryptography.Decrypt(core.Configuration.Password);
                         Context.Entry(core.Configuration).Property(x => x.Password).OriginalValue = core.Configuration.Password;
+                        Context.Entry(core.Configuration).Property(x => x.Password).IsModified = false;
                         // The handler is raised before Start and before this class subscribes, so
                         // only listeners already attached to the new Core's events will receive
                         // it.

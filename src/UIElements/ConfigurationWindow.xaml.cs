@@ -72,10 +72,11 @@ namespace BraraFen.UIElements
                 configuration.OperatorDirNo = txtOperatorDirNo.Text;
                 CoreHandler.Context.SaveChanges();
 
-                // As in CoreHandler.Core: the plain password is kept in memory as the original value,
-                // so a later save on this context leaves the stored one encrypted.
+                // As in CoreHandler.Core: the plain password is kept in memory as the unmodified
+                // original value, so a later save on this context leaves the stored one encrypted.
                 configuration.Password = txtPassword.Password;
                 CoreHandler.Context.Entry(configuration).Property(x => x.Password).OriginalValue = configuration.Password;
+                CoreHandler.Context.Entry(configuration).Property(x => x.Password).IsModified = false;
                 core.Configuration = configuration;
 
                 core.Events.OnConfigurationChanged?.Invoke(this, configuration);

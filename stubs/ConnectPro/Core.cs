@@ -68,13 +68,7 @@ namespace ConnectPro
         public BroadcastingHandler BroadcastingHandler { get; }
         public ConnectionHandler ConnectionHandler { get; }
 
-        /// <summary>Connects, and once connected reports that the device list has been retrieved.</summary>
-        public void Start()
-        {
-            ConnectionHandler.Recconect();
-            if (ConnectionHandler.IsConnected)
-                Events.OnDeviceRetrievalEnd?.Invoke(this, EventArgs.Empty);
-        }
+        public void Start() => ConnectionHandler.Recconect();
     }
 
     public class ConnectionHandler
@@ -85,7 +79,10 @@ namespace ConnectPro
 
         public bool IsConnected { get; private set; }
 
-        /// <summary>Connected when the configuration names a server, a user name and a password.</summary>
+        /// <summary>
+        /// Connected when the configuration names a server, a user name and a password; once
+        /// connected, the server's device list counts as retrieved.
+        /// </summary>
         public Task Recconect()
         {
             var configuration = _core.Configuration;
@@ -93,6 +90,8 @@ namespace ConnectPro
                 && !string.IsNullOrEmpty(configuration.UserName)
                 && !string.IsNullOrEmpty(configuration.Password);
             _core.Events.OnConnectionChanged?.Invoke(this, IsConnected);
+            if (IsConnected)
+                _core.Events.OnDeviceRetrievalEnd?.Invoke(this, EventArgs.Empty);
             return Task.FromResult(IsConnected);
         }
     }

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 
 namespace VideoOS.Platform.Client
 {
-    public enum WorkSpaceState { Normal, Setup }
+    public enum WorkSpaceState { Normal }
 
     public static class ClientControl
     {
@@ -52,11 +52,7 @@ namespace VideoOS.Platform.Client
         public virtual List<SidePanelPlaceDefinition> SidePanelPlaceDefinitions => new List<SidePanelPlaceDefinition>();
     }
 
-    public class SidePanelWpfUserControl : UserControl
-    {
-        public virtual void Init() { }
-        public virtual void Close() { }
-    }
+    public class SidePanelWpfUserControl : UserControl { }
 
     public abstract class SettingsPanelPlugin
     {
@@ -66,7 +62,6 @@ namespace VideoOS.Platform.Client
         public abstract void Close();
         public abstract UserControl GenerateUserControl();
         public abstract bool TrySaveChanges(out string errorMessage);
-        public virtual void CloseUserControl() { }
     }
 
     /// <summary>A view and its layout. The host fills the areas; the stand-in only checks the index.</summary>
