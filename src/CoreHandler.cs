@@ -115,8 +115,9 @@ namespace BraraFen
                         // marked unmodified, so a later SaveChanges on this context leaves the
                         // stored value encrypted.
                         core.Configuration.Password = ConnectPro.Tools.Cryptography.Decrypt(core.Configuration.Password);
-                        Context.Entry(core.Configuration).Property(x => x.Password).OriginalValue = core.Configuration.Password;
-                        Context.Entry(core.Configuration).Property(x => x.Password).IsModified = false;
+                        var password = Context.Entry(core.Configuration).Property(x => x.Password);
+                        password.OriginalValue = core.Configuration.Password;
+                        password.IsModified = false;
                         // The handler is raised before Start and before this class subscribes, so
                         // only listeners already attached to the new Core's events will receive
                         // it.

@@ -75,8 +75,9 @@ namespace BraraFen.UIElements
                 // As in CoreHandler.Core: the plain password is kept in memory as the unmodified
                 // original value, so a later save on this context leaves the stored one encrypted.
                 configuration.Password = txtPassword.Password;
-                CoreHandler.Context.Entry(configuration).Property(x => x.Password).OriginalValue = configuration.Password;
-                CoreHandler.Context.Entry(configuration).Property(x => x.Password).IsModified = false;
+                var password = CoreHandler.Context.Entry(configuration).Property(x => x.Password);
+                password.OriginalValue = configuration.Password;
+                password.IsModified = false;
                 core.Configuration = configuration;
 
                 core.Events.OnConfigurationChanged?.Invoke(this, configuration);
