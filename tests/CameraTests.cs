@@ -19,6 +19,12 @@ namespace BraraFen.Tests
             return item;
         }
 
+        private static void SetRoot(Item root)
+        {
+            Configuration.Instance.GetItems().Clear();
+            Configuration.Instance.GetItems().Add(root);
+        }
+
         [Fact]
         public void CamerasAreFoundInsideFoldersOfARootWithChildren()
         {
@@ -28,11 +34,21 @@ namespace BraraFen.Tests
                     NewItem("Yard", Kind.Camera, FolderType.UserDefined,
                         NewItem("Door", Kind.Camera, FolderType.No))),
                 NewItem("Speaker", Guid.NewGuid(), FolderType.No));
-            Configuration.Instance.GetItems().Add(root);
+            SetRoot(root);
 
             var names = XProtectController.GetInstance().Cameras.Select(c => c.Name).OrderBy(n => n);
 
             Assert.Equal(new[] { "Door", "Gate" }, names);
+        }
+
+        [Fact]
+        public void ARootThatIsACameraWithoutChildrenIsItsOnlyCamera()
+        {
+            SetRoot(NewItem("Gate", Kind.Camera, FolderType.No));
+
+            var names = XProtectController.GetInstance().Cameras.Select(c => c.Name);
+
+            Assert.Equal(new[] { "Gate" }, names);
         }
 
         [Fact]

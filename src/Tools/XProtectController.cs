@@ -79,14 +79,12 @@ namespace BraraFen.Tools
         {
             List<Item> Cameras = new List<Item>();
 
+            if ((oItem.FQID.Kind == Kind.Camera) && (oItem.FQID.FolderType == FolderType.No))
+                Cameras.Add(oItem);
+
             if (oItem.HasChildren != VideoOS.Platform.HasChildren.No)
             {
-
-                if ((oItem.FQID.Kind == Kind.Camera) && (oItem.FQID.FolderType == FolderType.No))
-                    Cameras.Add(oItem);
-
-                // Overwrites the list, so the root item added just above is dropped.
-                Cameras = GetChildren(oItem.GetChildren());
+                Cameras.AddRange(GetChildren(oItem.GetChildren()));
             }
 
             return Cameras;

@@ -180,14 +180,12 @@ namespace BraraFen.UIElements
         {
             List<Item> Cameras = new List<Item>();
 
+            if ((oItem.FQID.Kind == Kind.Camera) && (oItem.FQID.FolderType == FolderType.No))
+                Cameras.Add(oItem);
+
             if (oItem.HasChildren != VideoOS.Platform.HasChildren.No)
             {
-
-                if ((oItem.FQID.Kind == Kind.Camera) && (oItem.FQID.FolderType == FolderType.No))
-                    Cameras.Add(oItem);
-
-                // This assignment replaces the list, so the item added just above is not kept.
-                Cameras = Getchilldren(oItem.GetChildren());
+                Cameras.AddRange(Getchilldren(oItem.GetChildren()));
             }
 
             return Cameras;
