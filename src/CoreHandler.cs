@@ -290,8 +290,9 @@ namespace BraraFen
 
         /// <summary>
         /// Cancels the close and starts an async pass that reconciles the local call lists with the
-        /// server's list of calls. The window is hidden straight away only if both lists were
-        /// already empty. The background pass does not wait for that check.
+        /// server's list of calls; a failure of that pass is reported through the exception event.
+        /// The window is hidden straight away only if both lists were already empty. The
+        /// background pass does not wait for that check.
         /// </summary>
         private void OverridePopupClosingMethod(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -350,9 +351,13 @@ namespace BraraFen
                         // or was the caller.
                         case CallState.Active:
                             {
+                                // With no registered operator device there is no side to add from.
+                                if (operatorDevice == null)
+                                    break;
+
                                 if (toDevice == null)
                                 {
-                                    if (toCurentDevice.dirno == operatorDevice.dirno)
+                                    if (toCurentDevice?.dirno == operatorDevice.dirno)
                                     {
                                         await Core.CallHandler.AddToActiveCalls(fromDevice);
                                     }
@@ -361,7 +366,7 @@ namespace BraraFen
                                 {
                                     await Core.CallHandler.AddToActiveCalls(fromDevice);
                                 }
-                                else if (fromDevice.dirno == operatorDevice.dirno)
+                                else if (fromDevice?.dirno == operatorDevice.dirno)
                                 {
                                     await Core.CallHandler.AddToActiveCalls(toDevice);
                                 }
@@ -371,7 +376,7 @@ namespace BraraFen
                             break;
                     }
                 }
-            });
+            }).ContinueWith(t => Core.Events.OnExceptionThrown?.Invoke(this, t.Exception), TaskContinuationOptions.OnlyOnFaulted);
 
             // This check runs while the Task.Run pass may still be changing the lists.
             if (Core.Collection.ActiveCalls.Count == 0 && Core.Collection.CallQueue.Count == 0)
@@ -380,21 +385,25 @@ namespace BraraFen
 
         #endregion
         /// <summary>
-        /// The new row is only added to the context. It is written by the next SaveChanges on the
-        /// same context. Any failure is swallowed so that logging can never throw back into the
-        /// code raising the event.
+        /// The new row is written at once through a context of its own, so rows that a failed save
+        /// left on the shared context cannot hold it back. Any failure is swallowed so that logging
+        /// can never throw back into the code raising the event.
         /// </summary>
         private void LogException(object sender, Exception exe)
         {
             try
             {
-                Context.ExceptionLogs.Add(new ExceptionLog()
+                using (var context = GetNewContext())
                 {
+                    context.ExceptionLogs.Add(new ExceptionLog()
+                    {
 
-                    Sender = sender.ToString(),
-                    Message = exe.ToString(),
-                    Type = "Exception"
-                });
+                        Sender = sender.ToString(),
+                        Message = exe.ToString(),
+                        Type = "Exception"
+                    });
+                    context.SaveChanges();
+                }
             }
             catch
             {
