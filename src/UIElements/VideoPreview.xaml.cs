@@ -27,8 +27,7 @@ namespace BraraFen.UIElements
         public VideoPreview()
         {
             InitializeComponent();
-            // Handlers are attached here and never detached in this class, so the control stays
-            // reachable from the core events after use.
+            // Handlers are attached here and detached in Dispose.
             CoreHandler.Core.Events.OnActiveVideoFeedChange += HandleVideoFeedChange;
             CoreHandler.Core.Events.OnManualVideoFeedChange += HandleManualVideoFeedChange;
         }
@@ -192,11 +191,13 @@ namespace BraraFen.UIElements
         }
 
         /// <summary>
-        /// Errors while disconnecting are reported through the core exception event instead of
-        /// escaping Dispose.
+        /// Detaches the core event handlers. Errors while disconnecting are reported through the
+        /// core exception event instead of escaping Dispose.
         /// </summary>
         public void Dispose()
         {
+            CoreHandler.Core.Events.OnActiveVideoFeedChange -= HandleVideoFeedChange;
+            CoreHandler.Core.Events.OnManualVideoFeedChange -= HandleManualVideoFeedChange;
             try
             {
                 Disconnect();
