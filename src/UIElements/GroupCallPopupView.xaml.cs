@@ -131,7 +131,7 @@ namespace BraraFen.UIElements
             {
                 get
                 {
-                        return Mute ? "/Resources/Images/microphone-black.png": "pack://application:,,,/MilestoneXProtectMIPCallHandler;component/Resources/Images/microphone-black-mute.png";
+                        return Mute ? "pack://application:,,,/MilestoneXProtectMIPCallHandler;component/Resources/Images/microphone-black.png": "pack://application:,,,/MilestoneXProtectMIPCallHandler;component/Resources/Images/microphone-black-mute.png";
                 }
             }
 

@@ -119,7 +119,7 @@ namespace BraraFen.UIElements
                         // RepeatNumber starts at 0 while InfiniteRepeat starts true, so the
                         // pairing only holds after the first toggle.
                         RepeatNumber = value ? 255 : 2;
-                        OnPropertyChanged(nameof(infiniteRepeat));
+                        OnPropertyChanged(nameof(InfiniteRepeat));
                     }
                 }
             }
@@ -150,8 +150,8 @@ namespace BraraFen.UIElements
         }
 
         /// <summary>
-        /// The audio message handler is attached only when a group is supplied and is never
-        /// detached, so the core events keep this control alive after its window closes.
+        /// The audio message handler is attached only when a group is supplied, and detached when
+        /// the parent window closes.
         /// </summary>
         public GroupMessagesControl(ConnectPro.Models.Group group, ref Window parent)
         {
@@ -165,6 +165,7 @@ namespace BraraFen.UIElements
                 this.DataContext = new GroupMessageViewModel(_group);
 
                 CoreHandler.Core.Events.OnAudioMessagesChange += HandleAudioMessageCahnge;
+                _window.Closed += (s, e) => CoreHandler.Core.Events.OnAudioMessagesChange -= HandleAudioMessageCahnge;
 
             }
         }
