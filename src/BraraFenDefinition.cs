@@ -57,7 +57,7 @@ namespace BraraFen
             new Client.BraraFenViewLayout()
         };
 
-        private System.Windows.Forms.UserControl _treeNodeInofUserControl;
+        private System.Windows.Forms.UserControl _treeNodeInfoUserControl;
 
        
 
@@ -212,8 +212,8 @@ namespace BraraFen
         public override System.Windows.Forms.UserControl GenerateUserControl()
         {
             // A new help page is created on every call, and the field keeps only the newest one.
-            _treeNodeInofUserControl = new Admin.HelpPage();
-            return _treeNodeInofUserControl;
+            _treeNodeInfoUserControl = new Admin.HelpPage();
+            return _treeNodeInfoUserControl;
         }
 
         /// <summary>

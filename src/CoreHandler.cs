@@ -330,7 +330,7 @@ namespace BraraFen
                 {
                     var fromDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == element.FromDirno);
                     var toDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == element.ToDirno);
-                    var toCurentDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == element.ToDirnoCurrent);
+                    var toCurrentDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == element.ToDirnoCurrent);
                     var operatorDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == Core.Configuration.OperatorDirNo);
                     var state = element.CallState;
 
@@ -357,7 +357,7 @@ namespace BraraFen
 
                                 if (toDevice == null)
                                 {
-                                    if (toCurentDevice?.dirno == operatorDevice.dirno)
+                                    if (toCurrentDevice?.dirno == operatorDevice.dirno)
                                     {
                                         await Core.CallHandler.AddToActiveCalls(fromDevice);
                                     }

@@ -46,7 +46,7 @@ namespace BraraFen.Connect
         {
             // The camera lists that the device and the camera keep in memory are not stored.
             modelBuilder.Entity<Device>().Ignore(d => d.Cameras);
-            modelBuilder.Entity<XProtectCamera>().Ignore(c => c.AssosiatedDevices);
+            modelBuilder.Entity<XProtectCamera>().Ignore(c => c.AssociatedDevices);
             // A link's camera is typed by the SDK's camera interface; here it is always an XProtectCamera.
             modelBuilder.Entity<DeviceCamera>()
                 .HasOne(typeof(XProtectCamera), nameof(ConnectPro.Models.DeviceCamera.Camera))

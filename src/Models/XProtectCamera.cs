@@ -16,7 +16,7 @@ namespace BraraFen.Models
         public string FQID { get; set; }
         public string Name { get; set; }
 
-        public ICollection<ConnectPro.Models.Device> AssosiatedDevices { get; set; }
+        public ICollection<ConnectPro.Models.Device> AssociatedDevices { get; set; }
         /// <summary>
         /// This explicit implementation has storage separate from the public DeviceCameras.
         /// </summary>

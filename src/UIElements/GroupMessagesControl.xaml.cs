@@ -164,13 +164,13 @@ namespace BraraFen.UIElements
                 this._group = group;
                 this.DataContext = new GroupMessageViewModel(_group);
 
-                CoreHandler.Core.Events.OnAudioMessagesChange += HandleAudioMessageCahnge;
-                _window.Closed += (s, e) => CoreHandler.Core.Events.OnAudioMessagesChange -= HandleAudioMessageCahnge;
+                CoreHandler.Core.Events.OnAudioMessagesChange += HandleAudioMessageChange;
+                _window.Closed += (s, e) => CoreHandler.Core.Events.OnAudioMessagesChange -= HandleAudioMessageChange;
 
             }
         }
 
-        private void HandleAudioMessageCahnge(object sender, bool isPlaying)
+        private void HandleAudioMessageChange(object sender, bool isPlaying)
         {
             // The event can arrive from a non-UI thread; IsPlaying feeds a data trigger, so the
             // update is marshalled onto this control's dispatcher.

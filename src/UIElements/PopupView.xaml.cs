@@ -6,7 +6,7 @@ namespace BraraFen.UIElements {
     public partial class PopupView : System.Windows.Controls.UserControl {
 
         public PopupView() {
-            // Named children such as ucVidePreview stay null until this runs.
+            // Named children such as ucVideoPreview stay null until this runs.
             InitializeComponent();
         }
     }

@@ -19,7 +19,7 @@ namespace BraraFen.UIElements
         /// Write-only: assigning a device switches the viewer to its first camera, with no stored
         /// value to read back.
         /// </summary>
-        public Device AssosiatedDevice { 
+        public Device AssociatedDevice { 
             set { 
                 SetActiveCameraFeed(value);               
             }  
@@ -67,7 +67,7 @@ namespace BraraFen.UIElements
                 SetActiveCameraFeed(device);
             }
             else {
-                DisconectCameraFeed();
+                DisconnectCameraFeed();
             }
         }
 
@@ -149,7 +149,7 @@ namespace BraraFen.UIElements
             }
         }
 
-        private void DisconectCameraFeed() {
+        private void DisconnectCameraFeed() {
             _videoBox.Dispatcher.Invoke(() =>
             {
                 _videoBox.Disconnect();
@@ -159,7 +159,7 @@ namespace BraraFen.UIElements
         /// <summary>
         /// Recurses depth first through every child, collecting camera items that are not folders.
         /// </summary>
-        public List<Item> Getchilldren(List<Item> oItem)
+        public List<Item> GetChildren(List<Item> oItem)
         {
             List<Item> Cameras = new List<Item>();
 
@@ -169,7 +169,7 @@ namespace BraraFen.UIElements
                 if ((item.FQID.Kind == Kind.Camera) && (item.FQID.FolderType == FolderType.No))
                     Cameras.Add(item);
 
-                Cameras.AddRange(Getchilldren(item.GetChildren()));
+                Cameras.AddRange(GetChildren(item.GetChildren()));
             }
 
             return Cameras;
@@ -184,7 +184,7 @@ namespace BraraFen.UIElements
 
             if (oItem.HasChildren != VideoOS.Platform.HasChildren.No)
             {
-                Cameras.AddRange(Getchilldren(oItem.GetChildren()));
+                Cameras.AddRange(GetChildren(oItem.GetChildren()));
             }
 
             return Cameras;
