@@ -37,20 +37,20 @@ namespace BraraFen.Models
                 FQID = ObjectConverter.ConvertFQIDtoJSON(((Item)item).FQID);
                 Name = ((Item)item).Name;
 
-                Type type = item.GetType();
-                Type type2 = this.GetType();
-                PropertyInfo[] properties = type.GetProperties();
-                foreach (var propertyInfo in properties)
+                Type itemType = item.GetType();
+                Type cameraType = this.GetType();
+                PropertyInfo[] properties = itemType.GetProperties();
+                foreach (var itemProperty in properties)
                 {
                     try
                     {
                         // Properties match by name only. A type mismatch, such as FQID, throws and
                         // is skipped, so the JSON string set above is kept.
-                        PropertyInfo propertyInfo2 = type2.GetProperty(propertyInfo.Name);
+                        PropertyInfo cameraProperty = cameraType.GetProperty(itemProperty.Name);
 
-                        if (propertyInfo2 != null)
+                        if (cameraProperty != null)
                         {
-                            propertyInfo2.SetValue(this, propertyInfo.GetValue(item));
+                            cameraProperty.SetValue(this, itemProperty.GetValue(item));
                         }
                     }
                     catch { }

@@ -30,11 +30,11 @@ namespace BraraFen.Tools
                 {
                     // Matched by directory number; an existing row lends its id and camera list to
                     // the in-memory device.
-                    var isFound = CoreHandler.Context.Devices.Where(x => x.dirno == d.dirno).FirstOrDefault();
-                    if (isFound != null)
+                    var dbDevice = CoreHandler.Context.Devices.Where(x => x.dirno == d.dirno).FirstOrDefault();
+                    if (dbDevice != null)
                     {
-                        d.DeviceId = isFound.DeviceId;
-                        d.Cameras = isFound.Cameras;
+                        d.DeviceId = dbDevice.DeviceId;
+                        d.Cameras = dbDevice.Cameras;
                     }
                     else {
                         // New devices are added here and receive their key on SaveChanges.

@@ -181,18 +181,18 @@ namespace BraraFen.UIElements
                 if (_message != null)
                 {
                     
-                    var grid = this.DataContext as GroupMessageViewModel;
-                    if (grid != null)
+                    var viewModel = this.DataContext as GroupMessageViewModel;
+                    if (viewModel != null)
                     {
                         
 
                         // Messages are matched by Dirno, so only the first message sharing that
                         // number has its IsPlaying state updated.
-                        var groupMessage = grid.AudioMessageList.Where(x => x.Dirno == _message.Dirno).FirstOrDefault();
+                        var groupMessage = viewModel.AudioMessageList.Where(x => x.Dirno == _message.Dirno).FirstOrDefault();
 
                         if (groupMessage != null)
                         {                                                 
-                            var _groupMessage = grid.AudioMessageList.Where(x => x.Dirno == _message.Dirno).FirstOrDefault();
+                            var _groupMessage = viewModel.AudioMessageList.Where(x => x.Dirno == _message.Dirno).FirstOrDefault();
                             _groupMessage.IsPlaying= isPlaying;
                         }
                     }
