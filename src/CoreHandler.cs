@@ -298,12 +298,10 @@ namespace BraraFen
         {
             e.Cancel = true;
 
-            var callElements = new List<CallElement>();
-
             Task.Run(async () =>
             {
 
-                callElements = await Core.CallHandler.GetAllCals();
+                var callElements = await Core.CallHandler.GetAllCals();
 
                 foreach (var call in Core.Collection.ActiveCalls.ToList())
                 {
@@ -332,9 +330,8 @@ namespace BraraFen
                     var toDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == element.ToDirno);
                     var toCurrentDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == element.ToDirnoCurrent);
                     var operatorDevice = Core.Collection.RegisteredDevices.FirstOrDefault(x => x.dirno == Core.Configuration.OperatorDirNo);
-                    var state = element.CallState;
 
-                    switch (state)
+                    switch (element.CallState)
                     {
                         case CallState.InAlarmQueue:
                         case CallState.WaitToSwitchWindow:

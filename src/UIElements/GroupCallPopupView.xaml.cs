@@ -49,7 +49,6 @@ namespace BraraFen.UIElements
                 this.DataContext = _viewModel;
             }
 
-            string Operator = CoreHandler.Core.Configuration.OperatorDirNo;
             // Sends a release of the "m" key for the operator even when group is null; a true
             // result flips the local Mute flag so the view starts in step with the device.
             bool isSimulated = CoreHandler.Core.DeviceHandler.SimulateKeyPress(CoreHandler.Core.Configuration.OperatorDirNo, "m", "release");
@@ -73,7 +72,7 @@ namespace BraraFen.UIElements
 
             foreach (var call in callElements)
             {
-                var deleted = await CoreHandler.Core.CallHandler.DeleteCall(call.CallId);
+                await CoreHandler.Core.CallHandler.DeleteCall(call.CallId);
             }
 
             _group.IsBussy = false;

@@ -192,8 +192,7 @@ namespace BraraFen.UIElements
 
                         if (groupMessage != null)
                         {                                                 
-                            var _groupMessage = viewModel.AudioMessageList.Where(x => x.Dirno == _message.Dirno).FirstOrDefault();
-                            _groupMessage.IsPlaying= isPlaying;
+                            groupMessage.IsPlaying= isPlaying;
                         }
                     }
                 }

@@ -115,7 +115,7 @@ namespace BraraFen.UIElements
         {
             string Operator = CoreHandler.Core.Configuration.OperatorDirNo;
             
-            bool isSimulated = CoreHandler.Core.DeviceHandler.SimulateKeyPress(Operator, "M", "press");
+            CoreHandler.Core.DeviceHandler.SimulateKeyPress(Operator, "M", "press");
 
         }
 
@@ -123,7 +123,7 @@ namespace BraraFen.UIElements
         {
             string Operator = CoreHandler.Core.Configuration.OperatorDirNo;
 
-            bool isSimulated = CoreHandler.Core.DeviceHandler.SimulateKeyPress(Operator, "M", "release");
+            CoreHandler.Core.DeviceHandler.SimulateKeyPress(Operator, "M", "release");
 
         }
 
