@@ -386,7 +386,7 @@ namespace BraraFen
         /// left on the shared context cannot hold it back. Any failure is swallowed so that logging
         /// can never throw back into the code raising the event.
         /// </summary>
-        private void LogException(object sender, Exception exe)
+        private void LogException(object sender, Exception exception)
         {
             try
             {
@@ -396,7 +396,7 @@ namespace BraraFen
                     {
 
                         Sender = sender.ToString(),
-                        Message = exe.ToString(),
+                        Message = exception.ToString(),
                         Type = "Exception"
                     });
                     context.SaveChanges();
